@@ -9,7 +9,7 @@ public static class Scenes
 {
 	public static void Register()
 	{
-		Host.scenes["Splash"] = () => Obj("Splash").AddComponent<SplashController>();
+		Host.scenes["Splash"] = () => Script<SplashController>("Splash");
 		Host.scenes["Main Menu"] = MainMenuScene;
 		Host.scenes["Level1"] = LevelScene;
 		Host.scenes["Game Over"] = GameOverScene;
@@ -63,6 +63,7 @@ public static class Scenes
 		for (int i = 0; i < 10; i++) {
 			GameObject button = Obj("Level" + (i + 1), levels.levelSelectionPanel);
 			button.transform.position = new Vector3(i + 1, 0, 0);
+			button.AddComponent<AudioSource>();
 			button.AddComponent<Collider>();
 			button.AddComponent<LevelSelectionButton>().maincamera = levels.gameObject;
 			levels.levelButton[i] = button.AddComponent<Button>();
