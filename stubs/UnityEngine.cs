@@ -17,7 +17,7 @@ namespace UnityEngine
 		public static string scene;
 		public static bool quitting;
 		internal static string next;
-		static readonly List<Coroutine> routines = new List<Coroutine>();
+		internal static readonly List<Coroutine> routines = new List<Coroutine>();
 
 		public static void Boot(string firstScene)
 		{
@@ -99,11 +99,6 @@ namespace UnityEngine
 			if (Step(c))
 				routines.Add(c);
 			return c;
-		}
-
-		internal static void Stop(Predicate<Coroutine> match)
-		{
-			routines.RemoveAll(match);
 		}
 
 		static bool Step(Coroutine c)
@@ -233,11 +228,16 @@ namespace UnityEngine
 		// Calls a message method (Awake, Update, OnTriggerEnter, a button's handler) if this script has it.
 		internal bool Call(string method, object arg = null)
 		{
-			MethodInfo m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			MethodInfo m = Method(method);
 			if (m == null)
 				return false;
 			m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { arg }, null);
 			return true;
+		}
+
+		internal MethodInfo Method(string name)
+		{
+			return GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		}
 
 		internal Component Clone(GameObject owner)
@@ -293,18 +293,17 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName)
 		{
-			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			return Host.Run(this, (IEnumerator)m.Invoke(this, null), methodName);
+			return Host.Run(this, (IEnumerator)Method(methodName).Invoke(this, null), methodName);
 		}
 
 		public void StopCoroutine(IEnumerator routine)
 		{
-			Host.Stop(c => c.routine == routine);
+			Host.routines.RemoveAll(c => c.routine == routine);
 		}
 
 		public void StopCoroutine(string methodName)
 		{
-			Host.Stop(c => c.owner == this && c.name == methodName);
+			Host.routines.RemoveAll(c => c.owner == this && c.name == methodName);
 		}
 
 		public void Invoke(string methodName, float time)
