@@ -219,10 +219,10 @@ namespace UnityEngine
 
 		public T GetComponentInParent<T>()
 		{
-			for (Transform t = transform; t != null; t = t.parent)
-				if (t.GetComponent<T>() != null)
-					return t.GetComponent<T>();
-			return default(T);
+			T found = default(T);
+			for (Transform t = transform; t != null && found == null; t = t.parent)
+				found = t.GetComponent<T>();
+			return found;
 		}
 
 		// Calls a message method (Awake, Update, OnTriggerEnter, a button's handler) if this script has it.
