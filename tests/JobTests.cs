@@ -40,9 +40,14 @@ public class JobTests
 	static void WinLevel()
 	{
 		Play("speed 30");
-		foreach (GameObject enemy in Host.All().Where(g => g.GetComponent<EnemyTriggerController>() != null).ToList())
+		foreach (GameObject enemy in Enemies())
 			Play("hit " + enemy.name + " HitCollider", "hit " + enemy.name + " HitCollider");
 		Play("wait 2.1");
+	}
+
+	static System.Collections.Generic.List<GameObject> Enemies()
+	{
+		return Host.All().Where(g => g.GetComponent<EnemyTriggerController>() != null).ToList();
 	}
 
 	static bool Shown(string name)
@@ -180,7 +185,7 @@ public class JobTests
 	{
 		EnterLevel(2);
 		Assert.Equal(Program.Find("Start2").transform.position, Program.Find("Car1").transform.position);
-		Assert.Equal(2, Host.All().Count(g => g.GetComponent<EnemyTriggerController>() != null));
+		Assert.Equal(2, Enemies().Count);
 		Assert.True(AtWaypoint("Enemy1") && AtWaypoint("Enemy2") && Shown("SkipButton"));
 		Assert.Equal(" 199 Sec", Text("TimeText"));
 		Play("wait 199.5");
@@ -275,7 +280,7 @@ public class JobTests
 		Assert.Matches("^ 19[0-9] Sec$", Text("TimeText"));
 		Assert.True(Shown("LevelCompletePanel") && Shown("NextButton") && !Shown("RateDialog") && PlayerPrefs.GetInt("UnlockedLevel") == 2);
 		Play("click GameOver NextFun", "wait 0.1");
-		Assert.Equal(2, Host.All().Count(g => g.GetComponent<EnemyTriggerController>() != null));
+		Assert.Equal(2, Enemies().Count);
 	}
 
 	[Fact]
