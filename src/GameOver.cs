@@ -69,7 +69,8 @@ public class GameOver : MonoBehaviour {
 		if (PlayerPrefs.GetString ("GameOver") == "LevelSkipped" && PlayerPrefs.GetInt ("Level") < 10) {
 			skippedLevelText.text = "You Have Skip Level No " + PlayerPrefs.GetInt ("Level");
 
-			PlayerPrefs.SetInt ("UnlockedLevel", PlayerPrefs.GetInt ("UnlockedLevel") + 1);
+			if(PlayerPrefs.GetInt("UnlockedLevel") == PlayerPrefs.GetInt("Level"))
+				PlayerPrefs.SetInt ("UnlockedLevel", PlayerPrefs.GetInt ("UnlockedLevel") + 1);
 			levelSkippedDialog.SetActive (true);
 			NextButtonSkip.SetActive (true);
 		}

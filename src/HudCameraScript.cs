@@ -170,6 +170,8 @@ public class HudCameraScript : MonoBehaviour {
 	public void skipLevelyesButton()
 	{
 		playClickSound ();
+		PlayerPrefs.SetInt ("Earning", 0);
+		PlayerPrefs.SetInt ("Time", 0);
 		PlayerPrefs.SetString ("GameOver", "LevelSkipped");
 		Application.LoadLevel ("Game Over");
 

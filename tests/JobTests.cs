@@ -212,6 +212,7 @@ public class JobTests
 	[Fact]
 	public void SkipDialogStopsTimerAndSkipsTheLevel()
 	{
+		PlayerPrefs.SetInt("Earning", 150);
 		EnterLevel(1);
 		Play("click HUD skipLevelButtonClick", "wait 2");
 		Assert.True(Shown("SkipLevelDialog") && Text("TimeText") == " 199 Sec");
@@ -219,6 +220,7 @@ public class JobTests
 		Assert.True(!Shown("SkipLevelDialog") && Text("TimeText") == " 198 Sec");
 		Play("click HUD skipLevelButtonClick", "click HUD skipLevelyesButton", "wait 0.1");
 		Assert.Equal("You Have Skip Level No 1", Text("SkippedLevelText"));
+		Assert.True(PlayerPrefs.GetInt("TotalEarning") == 0 && Text("EarningText") == " $ 0" && Text("TimeText") == " 0 Sec");
 		Assert.True(PlayerPrefs.GetInt("UnlockedLevel") == 2 && Shown("NextButtonSkip"));
 		Play("click GameOver NextFun", "wait 0.1");
 		Assert.True(Host.scene == "Level1" && PlayerPrefs.GetInt("Level") == 2);
@@ -293,6 +295,8 @@ public class JobTests
 		Play("click GameOver Restart", "wait 0.1");
 		WinLevel();
 		Assert.True(!Shown("RateDialog") && PlayerPrefs.GetInt("UnlockedLevel") == 4);
+		Play("click GameOver Restart", "wait 0.1", "click HUD skipLevelButtonClick", "click HUD skipLevelyesButton", "wait 0.1");
+		Assert.True(Shown("LevelSkippedDialog") && PlayerPrefs.GetInt("UnlockedLevel") == 4);
 	}
 
 	[Fact]
