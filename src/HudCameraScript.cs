@@ -101,7 +101,7 @@ public class HudCameraScript : MonoBehaviour {
 			isLevelSeven = true;
 		}
 
-		smoothFollowScript = OutSideCamera.GetComponent ("SmoothFollowCSharp") as SmoothFollowCSharp;
+		smoothFollowScript = OutSideCamera.GetComponent<SmoothFollowCSharp> ();
 		cameraPosition = 1;
 		// Starting at 1, this call applies view 1 and advances to 2. Later presses cycle 2, then
 		// 3, then back to 1.

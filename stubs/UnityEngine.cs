@@ -170,11 +170,6 @@ namespace UnityEngine
 			return components.OfType<T>().FirstOrDefault();
 		}
 
-		public Component GetComponent(string type)
-		{
-			return components.FirstOrDefault(c => c.GetType().Name == type);
-		}
-
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			return Host.All().FirstOrDefault(g => g.tag == tag);
