@@ -42,7 +42,7 @@ public class EnemyTriggerController : MonoBehaviour
         }
         else if (other.GetComponent<Collider>().gameObject.tag == "HitCollider" && other.GetComponentInParent<RCC_CarControllerV3>().speed > 20f)
         {
-            GameObject go = Instantiate(particleEffect, transform.position, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(particleEffect, transform.position, Quaternion.identity);
             StartCoroutine(DestroyParticle(go));
             enemylifeSlider.value -= 1;
             if (enemylifeSlider.value == 0)

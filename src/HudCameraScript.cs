@@ -131,7 +131,7 @@ public class HudCameraScript : MonoBehaviour {
 
 			// enemyCars needs at least totalEnemies entries, because enemy i always uses
 			// enemyCars[i].
-			GameObject cargo =  Instantiate (enemyCars [i], wayPointsParent.transform.GetChild (random).position , Quaternion.identity) as GameObject;
+			Instantiate (enemyCars [i], wayPointsParent.transform.GetChild (random).position , Quaternion.identity);
 
 		}
 

@@ -17,8 +17,7 @@ public class LevelSelectionButton : MonoBehaviour {
 	/// The object's name must end in its level number, since LoadLevel parses it.
 	/// </summary>
 	public void GetName(){
-		string name = gameObject.name;
-		levelSelectionObj.LoadLevel (name);
+		levelSelectionObj.LoadLevel (gameObject.name);
 
 	}
 }
