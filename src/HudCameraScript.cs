@@ -73,8 +73,8 @@ public class HudCameraScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		levelpref = PlayerPrefs.GetInt ("Level");
-		// -1 is SleepTimeout.NeverSleep, which keeps the screen on during play.
-		Screen.sleepTimeout = -1;
+		// Keeps the screen on during play.
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
 		if (PlayerPrefs.GetInt ("Level") < 10) {
 			skipBtn.SetActive (true);

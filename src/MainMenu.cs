@@ -27,8 +27,7 @@ public class MainMenu : MonoBehaviour {
 	{
 		mainCamera = Camera.main;
 
-		// -1 is SleepTimeout.NeverSleep.
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 	}
 	// Use this for initialization
 	void Start () {

@@ -13,7 +13,7 @@ namespace Assets.SimpleAndroidNotifications
 
 
 
-			Screen.sleepTimeout = -1;
+			Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
 			// The main menu loads after 3.5 seconds.
 			Invoke("LoadSplash", 3.5f);
