@@ -83,7 +83,7 @@ public class HudCameraScript : MonoBehaviour {
 		}
 
 		// "Vehicle" is 1-based, so vehicle 1 is LoaderList[0]. Loader must be chosen before
-		// InitialIzeValues, which positions it.
+		// InitializeValues, which positions it.
 		Loader = LoaderList [PlayerPrefs.GetInt ("Vehicle") - 1];
 		Loader.SetActive (true);
 			
@@ -91,7 +91,7 @@ public class HudCameraScript : MonoBehaviour {
 			Loaderspawnpoints.Add (loaderspawnobj.transform.GetChild (j).gameObject);
 		}
 
-		InitialIzeValues ();
+		InitializeValues ();
 		// The starting time is kept so timeBarValue is a fraction. For example, 150 s left of 200
 		// gives 0.75.
 		totalTime = mytime;
@@ -116,7 +116,7 @@ public class HudCameraScript : MonoBehaviour {
 
 	}
 
-	public void InitialIzeValues()
+	public void InitializeValues()
 	{
 		levelPrefs = PlayerPrefs.GetInt ("Level");
 		// levels is indexed by Level minus 1, so Level 1 uses levels[0]. A Level of 0, or one past

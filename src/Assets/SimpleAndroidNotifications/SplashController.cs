@@ -16,12 +16,12 @@ namespace Assets.SimpleAndroidNotifications
 			Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
 			// The main menu loads after 3.5 seconds.
-			Invoke("LoadSplash", 3.5f);
+			Invoke("LoadMainMenu", 3.5f);
         }
 
 
 
-		void LoadSplash()
+		void LoadMainMenu()
 		{
 			Application.LoadLevel ("Main Menu");
 	 	}
