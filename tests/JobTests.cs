@@ -5,8 +5,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// One test a job of ../shared/JOBS.md, played through the example's scenes and commands, then the
-// rules those jobs rest on. The engine state is static, so the tests run one at a time in this class.
+// One test for each thing the game offers a player, played through the example's scenes and
+// commands, then the rules those rest on. The engine state is static, so the tests run one at a
+// time in this class.
 public class JobTests
 {
 	readonly StringWriter output = new StringWriter();
